@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using System.IO;
 
 public class ScreenLobby : MonoBehaviour
@@ -293,7 +292,7 @@ public class ScreenLobby : MonoBehaviour
         string curl = "https://puzzles.example/gifs/puzzle1.gif";
         WWW www = new WWW(curl);
         yield return www;
-        File.WriteAllBytes(Application.streamingAssetsPath + "/puzzle1.gif", www.bytes);
+        File.WriteAllBytes(Application.persistentDataPath + "/gifs/puzzle1.gif", www.bytes);
     }
 
     IEnumerator DownloadOF()

@@ -1,0 +1,179 @@
+// Stand-in for the Unity player that hosts the game: loads the scene, runs the frames and turns typed lines into taps.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		public const int FramesPerSecond = 30;
+
+		private static readonly Regex _tap = new Regex(@"^(\w+)(?:#(\d+))?\.(\w+)(?:\s*=\s?(.*)|\s+(.*))?$");
+		private static bool _shutDown;
+
+		/// <summary>Builds a scene, every object made in <paramref name="build"/> before any Awake runs, and runs its first two seconds.</summary>
+		public static void LoadScene(Action build)
+		{
+			_shutDown = false;
+			Engine.LoadScene(build);
+			RunFrames(2 * FramesPerSecond);
+		}
+
+		/// <summary>Reads one command a line until quit or the end of the input, which quits.</summary>
+		public static void Run(TextReader input)
+		{
+			string line;
+			while (!Engine.quitRequested && (line = input.ReadLine()) != null)
+				Execute(line);
+			Quit();
+		}
+
+		public static bool HasQuit { get { return Engine.quitRequested; } }
+
+		public static void Quit()
+		{
+			Application.Quit();
+			if (!_shutDown)
+			{
+				_shutDown = true;
+				Engine.Shutdown();
+			}
+		}
+
+		/// <summary>Runs one typed command, then two seconds of frames and until the requests have answered.</summary>
+		public static void Execute(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || Engine.quitRequested)
+				return;
+			var words = line.Split(' ', 2);
+			int frames = 2 * FramesPerSecond;
+			switch (words[0])
+			{
+				case "quit":
+					Quit();
+					return;
+				case "wait":
+					frames = (int)(float.Parse(words[1]) * FramesPerSecond);
+					break;
+				case "key":
+					Input.held.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+					break;
+				case "pause":
+				case "resume":
+					foreach (var mb in Engine.Scripts())
+						if (mb.awoken)
+							Engine.Send(mb, "OnApplicationPause", words[0] == "pause");
+					break;
+				case "show":
+					Show();
+					break;
+				default:
+					Tap(line);
+					break;
+			}
+			RunFrames(frames);
+		}
+
+		public static void RunFrames(int frames)
+		{
+			for (int i = 0; i < frames && !Engine.quitRequested; i++)
+				Engine.Frame();
+			while (!Engine.quitRequested && WWW.Pending())
+			{
+				Thread.Sleep(1);
+				Engine.Frame();
+			}
+			if (Engine.quitRequested)
+				Quit();
+		}
+
+		private static void Tap(string line)
+		{
+			var match = _tap.Match(line);
+			if (!match.Success)
+			{
+				Console.WriteLine("Unknown command: " + line);
+				return;
+			}
+			if (EventSystems.EventSystem.current != null && !EventSystems.EventSystem.current.enabled)
+			{
+				Console.WriteLine("Refused, input is disabled: " + line);
+				return;
+			}
+			var type = Resources.TypeNamed(match.Groups[1].Value);
+			int index = match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 0;
+			var target = type == null ? null : Engine.Live().Where(type.IsInstanceOfType).ElementAtOrDefault(index);
+			if (target == null)
+			{
+				Console.WriteLine("No live " + match.Groups[1].Value + (match.Groups[2].Success ? "#" + index : string.Empty));
+				return;
+			}
+			string member = match.Groups[3].Value;
+			if (match.Groups[4].Success)
+			{
+				var field = type.GetField(member);
+				var input = (UI.InputField)(field != null ? field.GetValue(target) : type.GetProperty(member).GetValue(target));
+				input.Type(match.Groups[4].Value);
+				return;
+			}
+			var args = match.Groups[5].Success ? match.Groups[5].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+			var method = type.GetMethods().FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length);
+			if (method == null)
+			{
+				Console.WriteLine("No method " + type.Name + "." + member + " taking " + args.Length + " argument(s)");
+				return;
+			}
+			var parameters = method.GetParameters();
+			var values = new object[args.Length];
+			for (int i = 0; i < args.Length; i++)
+				values[i] = parameters[i].ParameterType == typeof(GameObject)
+					? GameObject.Find(args[i])
+					: Convert.ChangeType(args[i], parameters[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+			try
+			{
+				method.Invoke(target, values);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+			}
+		}
+
+		/// <summary>Prints the active objects as a tree, with their components and what their texts and buttons show.</summary>
+		public static void Show()
+		{
+			var text = new StringBuilder();
+			foreach (var t in Engine.Live().OfType<Transform>().Where(t => t.parentField == null))
+				Show(t, 0, text);
+			Console.Write(text.ToString());
+		}
+
+		private static void Show(Transform t, int depth, StringBuilder text)
+		{
+			text.Append(' ', depth * 2).Append(t.name);
+			foreach (var c in t.gameObject.components)
+			{
+				if (c is Transform || c.destroying)
+					continue;
+				text.Append(' ').Append(c.GetType().Name);
+				if (c is UI.Text label)
+					text.Append(" \"").Append(label.text).Append('"');
+				else if (c is UI.InputField field)
+					text.Append(" \"").Append(field.text).Append('"');
+				else if (c is UI.Button button)
+					text.Append(button.interactable ? " (interactable)" : " (not interactable)");
+			}
+			text.Append('\n');
+			foreach (var child in t.children)
+				if (!child.destroying && child.gameObject.activeSelf)
+					Show(child, depth + 1, text);
+		}
+	}
+}

@@ -140,7 +140,7 @@ public static class LeanTween
 					tween.begin();
 				}
 				tween.passed += Time.deltaTime;
-				float ratio = tween.time <= 0 ? 1 : Math.Min(tween.passed / tween.time, 1);
+				float ratio = tween.passed >= tween.time - 0.0001f ? 1 : tween.passed / tween.time;
 				tween.apply(LTDescr.Ease(tween.ease, ratio));
 				if (ratio < 1)
 					continue;

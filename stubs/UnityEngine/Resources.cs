@@ -87,7 +87,7 @@ namespace UnityEngine
 				}
 				foreach (var c in Descendants(root).SelectMany(g => g.components).ToArray())
 					if (c is MonoBehaviour)
-						Bind(c, root);
+						Bind(c, c.gameObject, root);
 				return root;
 			}
 			finally
@@ -104,15 +104,16 @@ namespace UnityEngine
 					yield return d;
 		}
 
-		/// <summary>Binds each public field to the object of the field's name, and array element i to the object named Field[i].</summary>
-		private static void Bind(object target, GameObject scope)
+		/// <summary>Binds each public field to the object of the field's name, the nearest first (under the script's own object,
+		/// then anywhere in the prefab), and array element i to the object named Field[i].</summary>
+		private static void Bind(object target, GameObject near, GameObject root)
 		{
 			foreach (var field in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				var type = field.FieldType;
 				if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 				{
-					var go = Descendants(scope).Skip(1).FirstOrDefault(g => g.name == field.Name);
+					var go = Descendants(near).Concat(Descendants(root)).Skip(1).FirstOrDefault(g => g.name == field.Name);
 					var value = type == typeof(GameObject) ? (object)go : go?.GetComponent(type);
 					if (value != null)
 						field.SetValue(target, value);
@@ -120,10 +121,10 @@ namespace UnityEngine
 				else if (type.IsArray && Engine.IsSerializableClass(type.GetElementType()))
 				{
 					var elements = new List<object>();
-					for (GameObject go; (go = Descendants(scope).FirstOrDefault(g => g.name == field.Name + "[" + elements.Count + "]")) != null;)
+					for (GameObject go; (go = Descendants(root).FirstOrDefault(g => g.name == field.Name + "[" + elements.Count + "]")) != null;)
 					{
 						var element = Activator.CreateInstance(type.GetElementType());
-						Bind(element, go);
+						Bind(element, go, go);
 						elements.Add(element);
 					}
 					if (elements.Count == 0)

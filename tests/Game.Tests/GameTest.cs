@@ -20,7 +20,29 @@ namespace Game.Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
+            Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:" + ClosedPort());
             Console.SetOut(_output);
+        }
+
+        /// <summary>A port of this machine where nothing listens: the game's requests fail at once.</summary>
+        private static int ClosedPort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Starts the game and makes the profile (Ann, profileIcon3), which opens the lobby.</summary>
+        protected string StartInLobby()
+        {
+            return Start() + Run("ScreenChooseName.PlayerNameField = Ann", "ScreenChooseName.OnConfirm", "ScreenChooseAvatar.ChooseProfileIcon profileIcon3");
+        }
+
+        protected static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
         }
 
         /// <summary>Starts the game on the data folder, and returns what it printed.</summary>
@@ -40,7 +62,8 @@ namespace Game.Tests
             return Run("show");
         }
 
-        private string Printed(Action action)
+        /// <summary>Runs the action, and returns what it printed.</summary>
+        protected string Printed(Action action)
         {
             int from = _output.GetStringBuilder().Length;
             action();
@@ -52,6 +75,7 @@ namespace Game.Tests
             Host.Quit();
             Console.SetOut(_console);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
+            Environment.SetEnvironmentVariable("WWW_BASE_URL", null);
             Directory.Delete(DataPath, true);
         }
     }

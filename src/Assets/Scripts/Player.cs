@@ -437,6 +437,7 @@ public class Player : MonoBehaviour
 
         ZPlayerPrefs.SetString("playerSolvedofficial", solvedO.Substring(0, Mathf.Clamp(solvedO.Length - 1, 0, solvedO.Length)));
 
+        ZPlayerPrefs.SetString("playerGuid", GUID);
         ZPlayerPrefs.SetString("playerName", PlayerName);
         ZPlayerPrefs.SetInt("playerScore", Score);
         ZPlayerPrefs.SetInt("playerLeagueScore", LeagueScore);

@@ -134,7 +134,7 @@ namespace UnityEngine
 			var values = new object[args.Length];
 			for (int i = 0; i < args.Length; i++)
 				values[i] = parameters[i].ParameterType == typeof(GameObject)
-					? GameObject.Find(args[i])
+					? Engine.components.OfType<Transform>().FirstOrDefault(t => !t.destroying && t.name == args[i])?.gameObject
 					: Convert.ChangeType(args[i], parameters[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
 			try
 			{

@@ -13,19 +13,19 @@ namespace Game.Tests
     /// </summary>
     public abstract class GameTest : IDisposable
     {
-        protected readonly string DataPath = Directory.CreateTempSubdirectory("fanquiz-test").FullName;
+        protected string DataPath = Directory.CreateTempSubdirectory("fanquiz-test").FullName;
         private readonly StringWriter _output = new StringWriter();
         private readonly TextWriter _console = Console.Out;
 
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
-            Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:" + ClosedPort());
+            Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:" + FreePort());
             Console.SetOut(_output);
         }
 
-        /// <summary>A port of this machine where nothing listens: the game's requests fail at once.</summary>
-        private static int ClosedPort()
+        /// <summary>A free port of this machine: where nothing listens, the game's requests fail at once.</summary>
+        protected static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();
@@ -34,15 +34,24 @@ namespace Game.Tests
             return port;
         }
 
-        /// <summary>Starts the game and makes the profile (Ann, profileIcon3), which opens the lobby.</summary>
-        protected string StartInLobby()
+        /// <summary>Starts the game and makes the profile (Ann unless named, profileIcon3), which opens the lobby.</summary>
+        protected string StartInLobby(string name = "Ann")
         {
-            return Start() + Run("ScreenChooseName.PlayerNameField = Ann", "ScreenChooseName.OnConfirm", "ScreenChooseAvatar.ChooseProfileIcon profileIcon3");
+            return Start() + Run("ScreenChooseName.PlayerNameField = " + name, "ScreenChooseName.OnConfirm", "ScreenChooseAvatar.ChooseProfileIcon profileIcon3");
         }
 
         protected static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>Quits, and moves on to a fresh data folder: another player's device.</summary>
+        protected void NewDevice()
+        {
+            Host.Quit();
+            Directory.Delete(DataPath, true);
+            DataPath = Directory.CreateTempSubdirectory("fanquiz-test").FullName;
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         }
 
         /// <summary>Starts the game on the data folder, and returns what it printed.</summary>

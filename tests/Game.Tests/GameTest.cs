@@ -14,6 +14,7 @@ namespace Game.Tests
     public abstract class GameTest : IDisposable
     {
         protected string DataPath = Directory.CreateTempSubdirectory("fanquiz-test").FullName;
+        protected Server.GameServer GameServer;
         private readonly StringWriter _output = new StringWriter();
         private readonly TextWriter _console = Console.Out;
 
@@ -43,6 +44,14 @@ namespace Game.Tests
         protected static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>Starts the game server stand-in in-process on a free port, and points the game at it.</summary>
+        protected void StartServer()
+        {
+            int port = FreePort();
+            GameServer = new Server.GameServer(port);
+            Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:" + port);
         }
 
         /// <summary>Quits, and moves on to a fresh data folder: another player's device.</summary>
@@ -79,9 +88,10 @@ namespace Game.Tests
             return _output.ToString().Substring(from);
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
             Host.Quit();
+            GameServer?.Dispose();
             Console.SetOut(_console);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
             Environment.SetEnvironmentVariable("WWW_BASE_URL", null);

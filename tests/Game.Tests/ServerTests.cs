@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
-using Server;
 using UnityEngine;
 using Xunit;
 
@@ -14,19 +13,9 @@ namespace Game.Tests
     /// </summary>
     public class ServerTests : GameTest
     {
-        private readonly GameServer _server;
-
         public ServerTests()
         {
-            int port = FreePort();
-            _server = new GameServer(port);
-            Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:" + port);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            _server.Dispose();
+            StartServer();
         }
 
         private void MakePlayer(string name, int score)
@@ -41,12 +30,12 @@ namespace Game.Tests
         {
             Start();
             string id = Find<Player>().GUID;
-            Assert.Equal("Player " + id, _server.Player(id)["name"]);
+            Assert.Equal("Player " + id, GameServer.Player(id)["name"]);
 
             Run("ScreenChooseName.PlayerNameField = Ann", "ScreenChooseName.OnConfirm", "ScreenChooseAvatar.ChooseProfileIcon profileIcon3", "quit");
             Start();
-            Assert.Equal("Ann", _server.Player(id)["name"]);
-            Assert.Equal("profileIcon3", _server.Player(id)["icon"]);
+            Assert.Equal("Ann", GameServer.Player(id)["name"]);
+            Assert.Equal("profileIcon3", GameServer.Player(id)["icon"]);
         }
 
         [Fact]
@@ -78,7 +67,7 @@ namespace Game.Tests
         public void WithTheServerDownNoEntryShowsAndAnAnswerThatIsNoListClosesTheScreen()
         {
             StartInLobby();
-            _server.Dispose();
+            GameServer.Dispose();
             string printed = Run("ScreenLobby.ShowLeaderboards", "show");
             Assert.Contains("ERROR: ", printed);
             Assert.DoesNotContain("Exception", printed);

@@ -259,6 +259,7 @@ public class ScreenGame : MonoBehaviour
 
         if (_referenceManager.ScreenManager.gameMode == ("abilities"))
         {
+            PlayerPrefs.DeleteKey("NextAbilitiesPuzzle");
             // if we don't have the value already in cache
             if (!PlayerPrefs.HasKey("NextAbilitiesPuzzle"))
             {
@@ -267,7 +268,7 @@ public class ScreenGame : MonoBehaviour
 
                 for (int i = 1; i <= 114; i++)
                 {
-                    if (!_referenceManager.Player.solvedAbilitiesPuzzles.Contains(i))
+                    if (!_referenceManager.Player.solvedAbilitiesPuzzles.Contains(i) && i != NumberOfPuzzle)
                         availablePuzzle.Add(i);
                 }
 
@@ -299,6 +300,7 @@ public class ScreenGame : MonoBehaviour
         }
         else if (_referenceManager.ScreenManager.gameMode == "gifs")
         {
+            PlayerPrefs.DeleteKey("NextGifsPuzzle");
             // if we don't have the value already in cache
             if (!PlayerPrefs.HasKey("NextGifsPuzzle"))
             {
@@ -307,7 +309,7 @@ public class ScreenGame : MonoBehaviour
 
                 for (int i = 1; i <= 40; i++)
                 {
-                    if (!_referenceManager.Player.solvedGifsPuzzles.Contains(i))
+                    if (!_referenceManager.Player.solvedGifsPuzzles.Contains(i) && i != NumberOfPuzzle)
                         availablePuzzle.Add(i);
                 }
 
@@ -340,6 +342,7 @@ public class ScreenGame : MonoBehaviour
         }
         else if (_referenceManager.ScreenManager.gameMode == "official")
         {
+            PlayerPrefs.DeleteKey("NextOfficialPuzzle");
             // if we don't have the value already in cache
             if (!PlayerPrefs.HasKey("NextOfficialPuzzle"))
             {
@@ -348,7 +351,7 @@ public class ScreenGame : MonoBehaviour
 
                 for (int i = 1; i <= 195; i++)
                 {
-                    if (!_referenceManager.Player.solvedofficialPuzzles.Contains(i))
+                    if (!_referenceManager.Player.solvedofficialPuzzles.Contains(i) && i != NumberOfPuzzle)
                         availablePuzzle.Add(i);
                 }
 
@@ -382,6 +385,7 @@ public class ScreenGame : MonoBehaviour
         else
         {
 
+            PlayerPrefs.DeleteKey("NextFanArtPuzzle");
             // if we don't have the value already in cache
             if (!PlayerPrefs.HasKey("NextFanArtPuzzle"))
             {
@@ -390,7 +394,7 @@ public class ScreenGame : MonoBehaviour
 
                 for (int i = 1; i <= 320; i++)
                 {
-                    if (!_referenceManager.Player.solvedFanArtPuzzles.Contains(i))
+                    if (!_referenceManager.Player.solvedFanArtPuzzles.Contains(i) && i != NumberOfPuzzle)
                         availablePuzzle.Add(i);
                 }
 

@@ -87,8 +87,14 @@ namespace UnityEngine
 				Engine.Frame();
 			while (!Engine.quitRequested && WWW.Pending())
 			{
-				Thread.Sleep(1);
-				Engine.Frame();
+				while (!Engine.quitRequested && WWW.Pending())
+				{
+					Thread.Sleep(1);
+					Engine.Frame();
+				}
+				// the frame in which what waited on the answers goes on
+				if (!Engine.quitRequested)
+					Engine.Frame();
 			}
 			if (Engine.quitRequested)
 				Quit();

@@ -88,7 +88,7 @@ namespace Game.Tests
             return _output.ToString().Substring(from);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Host.Quit();
             GameServer?.Dispose();

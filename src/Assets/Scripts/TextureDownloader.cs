@@ -30,6 +30,8 @@ public class TextureDownloader : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log("Puzzle picture failed: " + www.error);
+                PlayerPrefs.SetInt("NoInternet", 1);
+                _referenceManager.ScreenManager.LoadInternet();
                 yield break;
             }
 

@@ -50,20 +50,17 @@ namespace UnityEngine
 	{
 		public static float timeScale { get; set; } = 1;
 		public static float deltaTime { get { return timeScale / Host.FramesPerSecond; } }
-		public static float time { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Reset()
 		{
 			timeScale = 1;
-			time = 0;
 			frameCount = 0;
 		}
 
 		internal static void Advance()
 		{
 			frameCount++;
-			time += deltaTime;
 		}
 	}
 
@@ -170,11 +167,10 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; }
 		public float volume { get; set; } = 1;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
+		public void Pause() { }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}

@@ -87,13 +87,10 @@ namespace UnityEngine
 				Engine.Frame();
 			while (!Engine.quitRequested && WWW.Pending())
 			{
-				while (!Engine.quitRequested && WWW.Pending())
-				{
-					Thread.Sleep(1);
-					Engine.Frame();
-				}
-				// the frame in which what waited on the answers goes on
-				if (!Engine.quitRequested)
+				Thread.Sleep(1);
+				Engine.Frame();
+				// once the last has answered, one more frame in which what waited on it goes on
+				if (!Engine.quitRequested && !WWW.Pending())
 					Engine.Frame();
 			}
 			if (Engine.quitRequested)

@@ -41,7 +41,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
+		/// <summary>Prints the page, and the game goes to the background until the player comes back (typed resume).</summary>
+		public static void OpenURL(string url)
+		{
+			Console.WriteLine("OpenURL " + url);
+			Host.Pause(true);
+		}
 
 		public static void Quit() { Engine.quitRequested = true; }
 	}

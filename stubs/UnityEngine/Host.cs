@@ -16,11 +16,13 @@ namespace UnityEngine
 
 		private static readonly Regex _tap = new Regex(@"^(\w+)(?:#(\d+))?\.(\w+)(?:\s*=\s?(.*)|\s+(.*))?$");
 		private static bool _shutDown;
+		private static bool _background;
 
 		/// <summary>Builds a scene, every object made in <paramref name="build"/> before any Awake runs, and runs its first two seconds.</summary>
 		public static void LoadScene(Action build)
 		{
 			_shutDown = false;
+			_background = false;
 			Engine.LoadScene(build);
 			RunFrames(2 * FramesPerSecond);
 		}
@@ -46,6 +48,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Sends the game to the background, where no frame runs and no tap is taken, or brings it back; every live script hears of it.</summary>
+		internal static void Pause(bool pause)
+		{
+			_background = pause;
+			foreach (var mb in Engine.Scripts())
+				if (mb.awoken)
+					Engine.Send(mb, "OnApplicationPause", pause);
+		}
+
 		/// <summary>Runs one typed command, then two seconds of frames and until the requests have answered.</summary>
 		public static void Execute(string line)
 		{
@@ -63,13 +74,13 @@ namespace UnityEngine
 					frames = (int)(float.Parse(words[1]) * FramesPerSecond);
 					break;
 				case "key":
+					if (Refused(line, false))
+						return;
 					Input.held.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 					break;
 				case "pause":
 				case "resume":
-					foreach (var mb in Engine.Scripts())
-						if (mb.awoken)
-							Engine.Send(mb, "OnApplicationPause", words[0] == "pause");
+					Pause(words[0] == "pause");
 					break;
 				case "show":
 					Show();
@@ -83,18 +94,32 @@ namespace UnityEngine
 
 		public static void RunFrames(int frames)
 		{
-			for (int i = 0; i < frames && !Engine.quitRequested; i++)
+			for (int i = 0; i < frames && Running; i++)
 				Engine.Frame();
-			while (!Engine.quitRequested && WWW.Pending())
+			while (Running && WWW.Pending())
 			{
 				Thread.Sleep(1);
 				Engine.Frame();
 				// once the last has answered, one more frame in which what waited on it goes on
-				if (!Engine.quitRequested && !WWW.Pending())
+				if (Running && !WWW.Pending())
 					Engine.Frame();
 			}
 			if (Engine.quitRequested)
 				Quit();
+		}
+
+		private static bool Running { get { return !Engine.quitRequested && !_background; } }
+
+		/// <summary>A hand on the phone takes no effect while the game is in the background, nor a tap while UI input is disabled.</summary>
+		private static bool Refused(string line, bool tap = true)
+		{
+			if (_background)
+				Console.WriteLine("Refused, the game is in the background: " + line);
+			else if (tap && EventSystems.EventSystem.current != null && !EventSystems.EventSystem.current.enabled)
+				Console.WriteLine("Refused, input is disabled: " + line);
+			else
+				return false;
+			return true;
 		}
 
 		private static void Tap(string line)
@@ -105,11 +130,8 @@ namespace UnityEngine
 				Console.WriteLine("Unknown command: " + line);
 				return;
 			}
-			if (EventSystems.EventSystem.current != null && !EventSystems.EventSystem.current.enabled)
-			{
-				Console.WriteLine("Refused, input is disabled: " + line);
+			if (Refused(line))
 				return;
-			}
 			var type = Resources.TypeNamed(match.Groups[1].Value);
 			int index = match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 0;
 			var target = type == null ? null : Engine.Live().Where(type.IsInstanceOfType).ElementAtOrDefault(index);

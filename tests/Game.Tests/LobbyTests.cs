@@ -71,25 +71,19 @@ namespace Game.Tests
         {
             StartInLobby();
             int keys = Find<Player>().Keys;
-            LinkButton promo = Find<LinkButton>();
-            Assert.Matches("(Like|Follow)", promo.LikeOurPage.text);
+            Assert.Matches("(Like|Follow)", Find<LinkButton>().LikeOurPage.text);
 
-            // the player leaves for the page: no frames run while the game is in the background
-            Assert.Contains("OpenURL https://promo.example", Printed(() => promo.OpenURL("https://promo.example")));
-            Thread.Sleep(3000);
-            Run("wait 2");
+            // the player leaves for the page, and the game waits in the background until they come back
+            Assert.Contains("Refused, the game is in the background: ScreenLobby.Mute", VisitThePromo("ScreenLobby.Mute"));
             Assert.Equal(keys + 12, Find<Player>().Keys);
 
             PlayerPrefs.DeleteKey("promoCollected");
             PlayerPrefs.SetInt("hasLikedLoLWeekly", 0);
             PlayerPrefs.SetInt("hasLikedFacebookPage", 0);
             Run("ScreenManager.LoadLobby false");
-            promo = Find<LinkButton>();
-            Assert.Contains("Visit", promo.LikeOurPage.text);
+            Assert.Contains("Visit", Find<LinkButton>().LikeOurPage.text);
 
-            promo.OpenURL("https://promo.example");
-            Thread.Sleep(3000);
-            Run("wait 2");
+            VisitThePromo();
             Assert.Equal(keys + 16, Find<Player>().Keys);
         }
 
@@ -99,9 +93,16 @@ namespace Game.Tests
             StartInLobby();
             int keys = Find<Player>().Keys;
 
-            Run("LinkButton.OpenURL https://promo.example");
+            Run("LinkButton.OpenURL https://promo.example", "resume");
             Assert.Equal(keys, Find<Player>().Keys);
             Assert.True(Find<LinkButton>().BtnLinkButton.enabled);
+        }
+
+        private string VisitThePromo(params string[] whileAway)
+        {
+            string printed = Run("LinkButton.OpenURL https://promo.example") + Run(whileAway);
+            Thread.Sleep(3200);
+            return printed + Run("resume");
         }
 
         [Fact]
@@ -146,7 +147,7 @@ namespace Game.Tests
         {
             StartInLobby();
 
-            Assert.Contains("OpenURL mailto:support@puzzles.example?subject=Support&body=User%20ID%3A%20" + Find<Player>().GUID, Run("ScreenLobby.OpenSupport"));
+            Assert.Contains("OpenURL mailto:support@puzzles.example?subject=Support&body=User%20ID%3A%20" + Find<Player>().GUID, Run("ScreenLobby.OpenSupport", "resume"));
             Assert.Contains("OpenURL https://forms.puzzles.example/submit-art", Run("ScreenLobby.SubmitArt"));
         }
 
@@ -167,8 +168,8 @@ namespace Game.Tests
             Assert.Contains("  ScreenRateUs(Clone) ScreenRateUs", shown);
             Assert.Contains("      Questionnaire Button", shown);
 
-            Assert.Contains("OpenURL market://details?id=com.pelsanor.fanquizlol", Run("ScreenRateUs.OnRateUs"));
-            Assert.Contains("OpenURL https://forms.puzzles.example/questionnaire", Run("ScreenLobby.OpenQuessionaire"));
+            Assert.Contains("OpenURL market://details?id=com.pelsanor.fanquizlol", Run("ScreenRateUs.OnRateUs", "resume"));
+            Assert.Contains("OpenURL https://forms.puzzles.example/questionnaire", Run("ScreenLobby.OpenQuessionaire", "resume"));
             shown = Show();
             Assert.DoesNotContain("ScreenRateUs", shown);
             Assert.DoesNotContain("Questionnaire", shown);

@@ -199,7 +199,7 @@ namespace Game.Tests
         public void BackAndEscapeReturnToTheLobbyAndTheArtworkOpens()
         {
             Play("Play");
-            Assert.Contains("OpenURL https://art.puzzles.example/fan/1", Run("ScreenGame.OpenArtwork"));
+            Assert.Contains("OpenURL https://art.puzzles.example/fan/1", Run("ScreenGame.OpenArtwork", "resume"));
 
             Run("ScreenGame.Back");
             Assert.NotNull(Find<ScreenLobby>());

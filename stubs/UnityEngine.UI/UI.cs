@@ -61,7 +61,11 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 	}
 
-	public class Button : Selectable { }
+	public class Button : Selectable
+	{
+		/// <summary>The method of its prefab's script that a click calls, as the layout wires it.</summary>
+		internal string onClickMethod;
+	}
 
 	public class ScrollRect : MonoBehaviour { }
 

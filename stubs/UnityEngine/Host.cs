@@ -155,6 +155,8 @@ namespace UnityEngine
 				Console.WriteLine("No method " + type.Name + "." + member + " taking " + args.Length + " argument(s)");
 				return;
 			}
+			if (ButtonRefuses(target, member, line))
+				return;
 			var parameters = method.GetParameters();
 			var values = new object[args.Length];
 			for (int i = 0; i < args.Length; i++)
@@ -169,6 +171,20 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
+		}
+
+		/// <summary>A typed call of a method that a button of the target's prefab is wired to is a tap on that button: refused unless one
+		/// such button is active in the hierarchy, enabled and interactable.</summary>
+		private static bool ButtonRefuses(Component target, string member, string line)
+		{
+			var wired = Resources.Descendants(target.gameObject).SelectMany(g => g.components).OfType<UI.Button>()
+				.Where(b => !b.destroying && b.onClickMethod == member).ToList();
+			if (wired.Count == 0 || wired.Any(b => b.isActiveAndEnabled && b.interactable))
+				return false;
+			var button = wired[0];
+			string why = !button.gameObject.activeInHierarchy ? "inactive" : !button.enabled ? "disabled" : "not interactable";
+			Console.WriteLine("Refused, " + button.name + " is " + why + ": " + line);
+			return true;
 		}
 
 		/// <summary>Prints the active objects as a tree, with their components and what their texts and buttons show.</summary>

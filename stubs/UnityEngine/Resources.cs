@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): Resources, read from the Resources folder beside the program.
 // A .txt loads as a TextAsset; a .prefab is a layout (one line an object: its name, its components, "inactive"
-// where it starts inactive, and a quoted text for its Text; two spaces of indent a child) built into a prefab.
+// where it starts inactive, a quoted text for its Text, and onClick:Method on a Button for the method of the prefab's
+// script that its click calls; two spaces of indent a child) built into a prefab.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,6 +80,8 @@ namespace UnityEngine
 					{
 						if (token == "inactive")
 							go.activeSelfField = false;
+						else if (token.StartsWith("onClick:"))
+							go.GetComponent<UI.Button>().onClickMethod = token.Substring("onClick:".Length);
 						else if (token.StartsWith("\""))
 							go.GetComponent<UI.Text>().text = token.Trim('"').Replace("\\n", "\n");
 						else
@@ -96,7 +99,7 @@ namespace UnityEngine
 			}
 		}
 
-		private static IEnumerable<GameObject> Descendants(GameObject go)
+		internal static IEnumerable<GameObject> Descendants(GameObject go)
 		{
 			yield return go;
 			foreach (var child in go.transform.children)

@@ -39,13 +39,20 @@ namespace Game.Tests
             Assert.Matches("TimeUntilKeys Text \"01:59:\\d\\d\"", Show());
             Assert.DoesNotContain("TakeKeys Text", Show());
 
-            string id = Regex(printed, "Notification (\\d+) scheduled in 02");
-            Assert.Contains("Notification " + id + " cancelled", Run("ScreenLobby.TakeKeysPressed"));
+            // the button waits out the timer: a tap on it is refused
+            Assert.Contains("Refused, TakeKeysButton is not interactable: ScreenLobby.TakeKeysPressed", Run("ScreenLobby.TakeKeysPressed"));
+            Assert.Equal(keys + taken, Find<Player>().Keys);
 
             Run("quit");
             Start();
             Assert.Matches("TimeUntilKeys Text \"01:59:\\d\\d\"", Show());
-            Assert.False(Find<ScreenLobby>().TakeKeysButton.interactable);
+
+            // two hours later
+            PlayerPrefs.SetString("keyCollected", System.DateTime.Now.AddHours(-2).ToBinary().ToString());
+            Run("ScreenManager.LoadLobby false");
+            string id = Regex(printed, "Notification (\\d+) scheduled in 02");
+            Assert.Contains("Notification " + id + " cancelled", Run("ScreenLobby.TakeKeysPressed"));
+            Assert.InRange(Find<Player>().Keys - keys - taken, 5, 9);
         }
 
         [Fact]
@@ -123,7 +130,8 @@ namespace Game.Tests
         {
             StartInLobby();
 
-            Run("ScreenLobby.DoFacebookLogin");
+            // the button shows a second after the lobby
+            Run("wait 1", "ScreenLobby.DoFacebookLogin");
             Assert.Contains("FacebookLoginText Text \"Facebook Logout\"", Show());
 
             Run("ScreenLobby.DoFacebookLogin");

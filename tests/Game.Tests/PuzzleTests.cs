@@ -215,7 +215,7 @@ namespace Game.Tests
             Play("Play");
             Assert.Contains("AskAFriendShadow Image", Show());
 
-            Run("ScreenGame.Back", "ScreenLobby.DoFacebookLogin", "ScreenLobby.Play");
+            Run("ScreenGame.Back", "wait 1", "ScreenLobby.DoFacebookLogin", "ScreenLobby.Play");
             Assert.Contains("AskAFriend Image", Show());
             Assert.Matches("FB.API POST me/photos with a form of \\d+ bytes", Run("ScreenGame.PostFacebook"));
         }

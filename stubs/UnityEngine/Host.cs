@@ -98,7 +98,8 @@ namespace UnityEngine
 				Engine.Frame();
 			while (Running && WWW.Pending())
 			{
-				Thread.Sleep(1);
+				// while a request is out, the frames keep real time, as on the phone
+				Thread.Sleep(1000 / FramesPerSecond);
 				Engine.Frame();
 				// once the last has answered, one more frame in which what waited on it goes on
 				if (Running && !WWW.Pending())

@@ -104,9 +104,9 @@ namespace Game.Tests
             ScreenGame game = Play("Play");
 
             string printed = Run("ScreenGame.Guess = zed", "ScreenGame.MakeGuess", "show");
-            // the floating -30 and the response go after 2.5 s, which the server's answer may outlast
-            Assert.Contains("Event ScreenGame-GuessWrong", printed);
+            Assert.Contains("Text Text \"-30\"", printed);
             Assert.Contains("ScoreText Text \"270\"", printed);
+            Assert.Contains("BadText Text", printed);
 
             Run("ScreenGame.Back", "ScreenLobby.Play");
             game = Find<ScreenGame>();

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private static readonly List<WWW> _pending = new List<WWW>();
@@ -76,6 +76,9 @@ namespace UnityEngine
 			}
 			_done = true;
 		}
+
+		/// <summary>Lets go of the answer's bytes.</summary>
+		public void Dispose() { bytes = new byte[0]; }
 
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}

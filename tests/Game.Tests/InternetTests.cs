@@ -24,6 +24,7 @@ namespace Game.Tests
         public void APictureThatCannotBeFetchedOpensTheNoInternetScreenWhichRetries()
         {
             StartInLobby();
+            Assert.False(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "fan/puzzle1.jpg")));
 
             string shown = Run("ScreenLobby.Play", "wait 2", "show");
             Assert.Contains("ScreenInternet(Clone) ScreenInternet", shown);

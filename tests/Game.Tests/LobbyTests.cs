@@ -56,6 +56,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MissedDaysLowerTheBoostOnceAcrossStartsAndARaiseStopsAtTheTop()
+        {
+            StartInLobby();
+            Find<Player>().DailyBoostLevel = 4;
+            Find<Player>().Save();
+            ZPlayerPrefs.SetString("dailyBoostDay", System.DateTime.Now.AddDays(-3).ToBinary().ToString());
+            Run("quit");
+
+            Start();
+            Assert.Equal(2, Find<Player>().DailyBoostLevel);
+            Run("ScreenLobby.TakeKeysPressed", "quit");
+            Start();
+            Assert.Equal(2, Find<Player>().DailyBoostLevel);
+
+            Find<Player>().DailyBoostLevel = 5;
+            Find<Player>().RaiseBoost();
+            Assert.Equal(1.5f, Find<Player>().GetBoost());
+        }
+
+        [Fact]
         public void TheFirstExperienceTakesTheFreeKeysThenStartsTheAbilitiesMode()
         {
             StartInLobby();

@@ -186,8 +186,6 @@ namespace Game.Tests
             Assert.Contains("ScreenReport(Clone)", Run("ScreenGame.Skip", "show"));
             Assert.Equal(1, player.Keys);
             Assert.Contains("Reported fan Puzzle Number 5", Run("ScreenReport.SendReport"));
-
-            Run("ScreenReport.OnQuit");
             Assert.DoesNotContain("ScreenReport", Show());
 
             Run("ScreenGame.Skip");
@@ -252,11 +250,12 @@ namespace Game.Tests
         {
             Start();
             Player player = Find<Player>();
-            foreach (var (score, rank) in new[] { (0, "unranked"), (1000, "unranked"), (1001, "bronze_5"), (25001, "diamond_1"), (50001, "challenger") })
+            foreach (var (score, rank, next) in new[] { (0, "unranked", "bronze_5"), (999, "unranked", "bronze_5"), (1000, "bronze_5", "bronze_4"), (25000, "diamond_1", "master"), (50000, "challenger", "challenger") })
             {
                 player.Score = score;
                 player.SetRank();
                 Assert.Equal(rank, player.Rank.RankName);
+                Assert.Equal(next, player.NextRank.RankName);
             }
         }
 

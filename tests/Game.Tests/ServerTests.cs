@@ -64,16 +64,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithTheServerDownNoEntryShowsAndAnAnswerThatIsNoListClosesTheScreen()
+        public void WithTheServerDownOrAnAnswerThatIsNoListTheScreenCloses()
         {
             StartInLobby();
             GameServer.Dispose();
-            string printed = Run("ScreenLobby.ShowLeaderboards", "show");
+            string printed = Run("ScreenLobby.ShowLeaderboards", "wait 2");
             Assert.Contains("ERROR: ", printed);
             Assert.DoesNotContain("Exception", printed);
-            Assert.DoesNotContain("LeaderboardEntry", printed);
-            Assert.Contains("      Loading Image", printed);
-            Run("ScreenLeaderboards.OnQuit");
+            Assert.DoesNotContain("ScreenLeaderboards", Show());
 
             using (var listener = new HttpListener())
             {

@@ -187,6 +187,8 @@ public class Player : MonoBehaviour
             if ((int)(DateTime.Now - dailyBoostDay).TotalDays > 1)
             {
                 DailyBoostLevel = Mathf.Clamp(DailyBoostLevel - ((int)(DateTime.Now - dailyBoostDay).TotalDays - 1), 0, DailyBoost.Length - 1);
+                ZPlayerPrefs.SetInt("dailyBoostLevel", DailyBoostLevel);
+                ZPlayerPrefs.SetString("dailyBoostDay", dailyBoostDay.AddDays((int)(DateTime.Now - dailyBoostDay).TotalDays - 1).ToBinary().ToString());
             }
         }
 
@@ -248,7 +250,7 @@ public class Player : MonoBehaviour
 
     public void RaiseBoost()
     {
-        DailyBoostLevel += 1;
+        DailyBoostLevel = Mathf.Min(DailyBoostLevel + 1, DailyBoost.Length - 1);
         ZPlayerPrefs.SetString("dailyBoostDay", DateTime.Now.ToBinary().ToString());
     }
 
@@ -459,7 +461,7 @@ public class Player : MonoBehaviour
     public void SetRank()
     {
         int x = 0;
-        while (x < Ranks.Length && Score > Ranks[x].RequiredScore)
+        while (x < Ranks.Length && Score >= Ranks[x].RequiredScore)
         {
             x++;
         }

@@ -228,6 +228,7 @@ public class ScreenGame : MonoBehaviour
         snap.Apply();
 
         byte[] screenshot = snap.EncodeToPNG();
+        Destroy(snap);
 
         // form
         WWWForm wwwForm = new WWWForm();
@@ -683,7 +684,7 @@ public class ScreenGame : MonoBehaviour
                 LeanTween.colorText(floatingText.GetComponentInChildren<Text>().rectTransform, Color.white, 0.5f);
                 LeanTween.color(floatingText.GetComponent<Image>().rectTransform, Color.white, 0.5f);
                 //animate
-                LeanTween.moveLocalY(floatingText.gameObject, floatingText.transform.position.y + 150, 2f);
+                LeanTween.moveLocalY(floatingText.gameObject, floatingText.transform.localPosition.y + 150, 2f);
 
                 LeanTween.delayedCall(2.0f, () =>
                 {
@@ -899,10 +900,10 @@ public class ScreenGame : MonoBehaviour
         // animate to center
         if (_referenceManager.ScreenManager.gameMode == "abilities")
         {
-            float yVal = Panel.transform.localPosition.y;
+            float xVal = Panel.transform.localPosition.x;
             Panel.transform.localPosition += new Vector3(1600, 0, 0);
 
-            LeanTween.moveLocalX(Panel.gameObject, yVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
+            LeanTween.moveLocalX(Panel.gameObject, xVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
             try
             {
@@ -1039,10 +1040,10 @@ public class ScreenGame : MonoBehaviour
         }
         else if (_referenceManager.ScreenManager.gameMode == "gifs")
         {
-            float yVal = Panel.transform.localPosition.y;
+            float xVal = Panel.transform.localPosition.x;
             Panel.transform.localPosition += new Vector3(1600, 0, 0);
 
-            LeanTween.moveLocalX(Panel.gameObject, yVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
+            LeanTween.moveLocalX(Panel.gameObject, xVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
             try
             {
@@ -1180,10 +1181,10 @@ public class ScreenGame : MonoBehaviour
         }
         else if (_referenceManager.ScreenManager.gameMode == "official")
         {
-            float yVal = Panel.transform.localPosition.y;
+            float xVal = Panel.transform.localPosition.x;
             Panel.transform.localPosition += new Vector3(1600, 0, 0);
 
-            LeanTween.moveLocalX(Panel.gameObject, yVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
+            LeanTween.moveLocalX(Panel.gameObject, xVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
             try
             {
@@ -1321,10 +1322,10 @@ public class ScreenGame : MonoBehaviour
         }
         else
         {
-            float yVal = Panel.transform.localPosition.y;
+            float xVal = Panel.transform.localPosition.x;
             Panel.transform.localPosition += new Vector3(1600, 0, 0);
 
-            LeanTween.moveLocalX(Panel.gameObject, yVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
+            LeanTween.moveLocalX(Panel.gameObject, xVal, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
             try
             {

@@ -281,7 +281,8 @@ public class ScreenLobby : MonoBehaviour
         string curl = "https://puzzles.example/abilities/puzzle1.jpg";
         WWW www = new WWW(curl);
         yield return www;
-        File.WriteAllBytes(Application.persistentDataPath + "/abilities/puzzle1.jpg", www.bytes);
+        if (www.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/abilities/puzzle1.jpg", www.bytes);
     }
     IEnumerator DownloadGi()
     {
@@ -292,7 +293,8 @@ public class ScreenLobby : MonoBehaviour
         string curl = "https://puzzles.example/gifs/puzzle1.gif";
         WWW www = new WWW(curl);
         yield return www;
-        File.WriteAllBytes(Application.persistentDataPath + "/gifs/puzzle1.gif", www.bytes);
+        if (www.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/gifs/puzzle1.gif", www.bytes);
     }
 
     IEnumerator DownloadOF()
@@ -304,7 +306,8 @@ public class ScreenLobby : MonoBehaviour
         string burl = "https://puzzles.example/official/puzzle1.jpg";
         WWW bww = new WWW(burl);
         yield return bww;
-        File.WriteAllBytes(Application.persistentDataPath + "/official/puzzle1.jpg", bww.bytes);
+        if (bww.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/official/puzzle1.jpg", bww.bytes);
     }
     IEnumerator DownloadFA()
     {
@@ -314,7 +317,8 @@ public class ScreenLobby : MonoBehaviour
         string aurl = "https://puzzles.example/fan/puzzle1.jpg";
         WWW aww = new WWW(aurl);
         yield return aww;
-        File.WriteAllBytes(Application.persistentDataPath + "/fan/puzzle1.jpg", aww.bytes);
+        if (aww.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/fan/puzzle1.jpg", aww.bytes);
     }
 
     void Update()
@@ -479,6 +483,8 @@ public class ScreenLobby : MonoBehaviour
 
     public void DoFacebookLogin()
     {
+        _referenceManager.AnalyticsManager.GoogleAnalytics.LogEvent("Analytics", "ButtonClick", string.Format("ScreenLobby-Facebook{0}", Facebook.Unity.FB.IsLoggedIn ? "Logout" : "Login"), 0);
+
         if (Facebook.Unity.FB.IsLoggedIn)
         {
             _referenceManager.GameManager.FacebookLogout();
@@ -487,8 +493,6 @@ public class ScreenLobby : MonoBehaviour
         {
             _referenceManager.GameManager.FacebookLoginWithPublishPermissions();
         }
-
-        _referenceManager.AnalyticsManager.GoogleAnalytics.LogEvent("Analytics", "ButtonClick", string.Format("ScreenLobby-Facebook{0}", Facebook.Unity.FB.IsInitialized ? "Logout" : "Login"), 0);
     }
 
     public void ShowLeaderboards()

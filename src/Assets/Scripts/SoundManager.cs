@@ -99,6 +99,7 @@ public class SoundManager : MonoBehaviour
         else
         {
             SoundState = false;
+            LeanTween.cancel(gameObject);
             _musicSource.volume = 0f;
             _effectSource.volume = 0f;
         }

@@ -30,6 +30,7 @@ public class TextureDownloader : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log("Puzzle picture failed: " + www.error);
+                www.Dispose();
                 PlayerPrefs.SetInt("NoInternet", 1);
                 _referenceManager.ScreenManager.LoadInternet();
                 yield break;
@@ -37,6 +38,7 @@ public class TextureDownloader : MonoBehaviour
 
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, www.bytes);
+            www.Dispose();
         }
 
         Texture2D texture = new Texture2D(2, 2);

@@ -18,9 +18,9 @@ public class ScreenLeaderboards : BaseScreenWithDim
 	{
 		gameObject.AddComponent<ScreenObject> ();
 
-		float yEndpos = Panel.transform.localPosition.y;
+		float xEndpos = Panel.transform.localPosition.x;
 		Panel.transform.localPosition += new Vector3 (1600, 0, 0);
-		LeanTween.moveLocalX (Panel.gameObject, yEndpos, .75f).setEase (LeanTweenType.easeOutQuart);
+		LeanTween.moveLocalX (Panel.gameObject, xEndpos, .75f).setEase (LeanTweenType.easeOutQuart);
 
 		DimColor = Dim.color;
 		Dim.color = Color.clear;
@@ -97,6 +97,10 @@ public class ScreenLeaderboards : BaseScreenWithDim
 			Loading.gameObject.SetActive (false);
 			ScreenContent.gameObject.SetActive (true);
 			RelativeContentScroller.gameObject.SetActive (true);
+		}
+		else
+		{
+			OnQuit ();
 		}
 	}
 

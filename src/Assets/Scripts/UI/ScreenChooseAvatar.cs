@@ -6,9 +6,9 @@ public class ScreenChooseAvatar : BaseScreenWithPanel
     {
         gameObject.AddComponent<ScreenObject>();
 
-        float tempY = Panel.transform.localPosition.y;
+        float tempX = Panel.transform.localPosition.x;
         Panel.transform.localPosition += new UnityEngine.Vector3(1600, 0, 0);
-        LeanTween.moveLocalX(Panel.gameObject, tempY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+        LeanTween.moveLocalX(Panel.gameObject, tempX, 0.75f).setEase(LeanTweenType.easeOutQuart);
     }
 
     public void ChooseProfileIcon(string selected)

@@ -9,9 +9,9 @@ public class ScreenChooseName : BaseScreenWithPanel
     {
         gameObject.AddComponent<ScreenObject>();
 
-        float tempY = Panel.transform.localPosition.y;
+        float tempX = Panel.transform.localPosition.x;
         Panel.transform.localPosition += new Vector3(1600, 0, 0);
-        LeanTween.moveLocalX(Panel.gameObject, tempY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+        LeanTween.moveLocalX(Panel.gameObject, tempX, 0.75f).setEase(LeanTweenType.easeOutQuart);
     }
 
     public void OnConfirm()

@@ -4,9 +4,9 @@ public class ScreenFirstExperience : BaseScreenWithDim
     {
         gameObject.AddComponent<ScreenObject>();
 
-        float tempY = Panel.transform.localPosition.y;
+        float tempX = Panel.transform.localPosition.x;
         Panel.transform.localPosition += new UnityEngine.Vector3(1600, 0, 0);
-        LeanTween.moveLocalX(Panel.gameObject, tempY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+        LeanTween.moveLocalX(Panel.gameObject, tempX, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
         DimColor = Dim.color;
         Dim.color = UnityEngine.Color.clear;

@@ -7,9 +7,9 @@ public class ScreenRateUs : BaseScreenWithDim
 	{
 		gameObject.AddComponent<ScreenObject>();
 
-		var panelY = Panel.transform.localPosition.y;
+		var panelX = Panel.transform.localPosition.x;
 		Panel.transform.localPosition += Vector3.right * 1600;
-		LeanTween.moveLocalX(Panel.gameObject, panelY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+		LeanTween.moveLocalX(Panel.gameObject, panelX, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
 		DimColor = Dim.color;
 		Dim.color = Color.clear;

@@ -10,9 +10,9 @@ public class ScreenReport : BaseScreenWithDim
 	{
 		gameObject.AddComponent<ScreenObject>();
 
-		var panelY = Panel.transform.localPosition.y;
+		var panelX = Panel.transform.localPosition.x;
 		Panel.transform.localPosition += Vector3.right * 1600;
-		LeanTween.moveLocalX(Panel.gameObject, panelY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+		LeanTween.moveLocalX(Panel.gameObject, panelX, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
 		DimColor = Dim.color;
 		Dim.color = Color.clear;
@@ -29,6 +29,7 @@ public class ScreenReport : BaseScreenWithDim
 
 			_referenceManager.AnalyticsManager.GoogleAnalytics.LogEvent("Analytics", "Event",
 				"Reported " + gameMode + " Puzzle Number " + nbliptc + " | App Ver: " + Application.version, 0);
+			OnQuit();
 		}
 		catch
 		{

@@ -33,9 +33,9 @@ public class ScreenStore : BaseScreenWithDim
 	{
 		DimColor = Dim.color;
 
-		var panelY = Panel.transform.localPosition.y;
+		var panelX = Panel.transform.localPosition.x;
 		Panel.transform.localPosition += Vector3.right * 1600;
-		LeanTween.moveLocalX(Panel.gameObject, panelY, 0.75f).setEase(LeanTweenType.easeOutQuart);
+		LeanTween.moveLocalX(Panel.gameObject, panelX, 0.75f).setEase(LeanTweenType.easeOutQuart);
 
 		Dim.color = Color.clear;
 		LeanTween.color(Dim.rectTransform, DimColor, 1f);

@@ -55,11 +55,11 @@ public static class Helpers
 			source = buffer;
 		}
 
-		int distance = target.Length;
+		int n = target.Length;
 		int m = source.Length;
-		var matrix = new int[2, distance + 1];
+		var matrix = new int[2, n + 1];
 
-		for (int target_index = 1; target_index <= distance; target_index++) {
+		for (int target_index = 1; target_index <= n; target_index++) {
 			matrix[0, target_index] = target_index;
 		}
 
@@ -70,7 +70,7 @@ public static class Helpers
 			int prev_bit = bit ^ 1;
 			matrix[bit, 0] = source_index;
 
-			for (int target_index = 1; target_index <= distance; target_index++)
+			for (int target_index = 1; target_index <= n; target_index++)
 			{
 				int cost = (target[target_index - 1] == source[source_index - 1]) ? 0 : 1;
 				matrix[bit, target_index] = Mathf.Min(Mathf.Min(matrix[prev_bit, target_index] + 1,
@@ -79,7 +79,7 @@ public static class Helpers
 			}
 		}
 
-		return matrix[bit, distance];
+		return matrix[bit, n];
 	}
 
 	/// <summary>

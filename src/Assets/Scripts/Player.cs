@@ -58,12 +58,12 @@ public class Player : MonoBehaviour
     {
         solvedAbilitiesPuzzles = new ArrayList();
 
-        string solvedGifs = ZPlayerPrefs.GetString("playerSolvedAbilities");
+        string solvedAbilities = ZPlayerPrefs.GetString("playerSolvedAbilities");
         if (ZPlayerPrefs.HasKey("playerSolvedAbilities"))
         {
             try
             {
-                foreach (string x in solvedGifs.Split(','))
+                foreach (string x in solvedAbilities.Split(','))
                 {
                     solvedAbilitiesPuzzles.Add(int.Parse(x));
                 }
@@ -75,12 +75,12 @@ public class Player : MonoBehaviour
 
         solvedGifsPuzzles = new ArrayList();
 
-        string solvedGifs2 = ZPlayerPrefs.GetString("playerSolvedGifs");
+        string solvedGifs = ZPlayerPrefs.GetString("playerSolvedGifs");
         if (ZPlayerPrefs.HasKey("playerSolvedGifs"))
         {
             try
             {
-                foreach (string x in solvedGifs2.Split(','))
+                foreach (string x in solvedGifs.Split(','))
                 {
                     solvedGifsPuzzles.Add(int.Parse(x));
                 }
@@ -92,12 +92,12 @@ public class Player : MonoBehaviour
 
         solvedofficialPuzzles = new ArrayList();
 
-        string solvedofficial = ZPlayerPrefs.GetString("playerSolvedofficial");
+        string solvedOfficial = ZPlayerPrefs.GetString("playerSolvedofficial");
         if (ZPlayerPrefs.HasKey("playerSolvedofficial"))
         {
             try
             {
-                foreach (string x in solvedofficial.Split(','))
+                foreach (string x in solvedOfficial.Split(','))
                 {
                     solvedofficialPuzzles.Add(int.Parse(x));
                 }
@@ -201,12 +201,9 @@ public class Player : MonoBehaviour
             ProfileIcon = "profileIcon0";
         }
 
-        string temp = string.Empty;
-
         if (ZPlayerPrefs.HasKey("dailyScore"))
         {
-            temp = ZPlayerPrefs.GetString("dailyScore");
-            string[] split = temp.Split(';');
+            string[] split = ZPlayerPrefs.GetString("dailyScore").Split(';');
 
             if (split.Length == 2)
             {
@@ -223,12 +220,9 @@ public class Player : MonoBehaviour
             }
         }
 
-        string temp2 = string.Empty;
-
         if (ZPlayerPrefs.HasKey("dailySolvedPuzzles"))
         {
-            temp2 = ZPlayerPrefs.GetString("dailySolvedPuzzles");
-            string[] split = temp2.Split(';');
+            string[] split = ZPlayerPrefs.GetString("dailySolvedPuzzles").Split(';');
 
             if (split.Length == 2)
             {
@@ -263,12 +257,12 @@ public class Player : MonoBehaviour
     {
         solvedAbilitiesPuzzles = new ArrayList();
 
-        string solvedGifs = PlayerPrefs.GetString("playerSolvedAbilities");
+        string solvedAbilities = PlayerPrefs.GetString("playerSolvedAbilities");
         if (PlayerPrefs.HasKey("playerSolvedAbilities"))
         {
             try
             {
-                foreach (string x in solvedGifs.Split(','))
+                foreach (string x in solvedAbilities.Split(','))
                 {
                     solvedAbilitiesPuzzles.Add(int.Parse(x));
                 }
@@ -280,12 +274,12 @@ public class Player : MonoBehaviour
 
         solvedGifsPuzzles = new ArrayList();
 
-        string solvedGifs2 = PlayerPrefs.GetString("playerSolvedGifs");
+        string solvedGifs = PlayerPrefs.GetString("playerSolvedGifs");
         if (PlayerPrefs.HasKey("playerSolvedGifs"))
         {
             try
             {
-                foreach (string x in solvedGifs2.Split(','))
+                foreach (string x in solvedGifs.Split(','))
                 {
                     solvedGifsPuzzles.Add(int.Parse(x));
                 }
@@ -297,12 +291,12 @@ public class Player : MonoBehaviour
 
         solvedofficialPuzzles = new ArrayList();
 
-        string solvedofficial = PlayerPrefs.GetString("playerSolvedofficial");
+        string solvedOfficial = PlayerPrefs.GetString("playerSolvedofficial");
         if (PlayerPrefs.HasKey("playerSolvedofficial"))
         {
             try
             {
-                foreach (string x in solvedofficial.Split(','))
+                foreach (string x in solvedOfficial.Split(','))
                 {
                     solvedofficialPuzzles.Add(int.Parse(x));
                 }
@@ -376,12 +370,9 @@ public class Player : MonoBehaviour
             ProfileIcon = "profileIcon0";
         }
 
-        string temp = string.Empty;
-
         if (PlayerPrefs.HasKey("dailyScore"))
         {
-            temp = PlayerPrefs.GetString("dailyScore");
-            string[] split = temp.Split(';');
+            string[] split = PlayerPrefs.GetString("dailyScore").Split(';');
 
             if (split.Length == 2)
             {
@@ -412,32 +403,32 @@ public class Player : MonoBehaviour
 
         ZPlayerPrefs.SetString("playerSolvedFanArt", solvedFanArt.Substring(0, Mathf.Clamp(solvedFanArt.Length - 1, 0, solvedFanArt.Length)));
 
-        string solvedG = string.Empty;
+        string solvedAbilities = string.Empty;
 
         for (int i = 0; i < solvedAbilitiesPuzzles.Count; i++)
         {
-            solvedG += solvedAbilitiesPuzzles[i].ToString() + ",";
+            solvedAbilities += solvedAbilitiesPuzzles[i].ToString() + ",";
         }
 
-        ZPlayerPrefs.SetString("playerSolvedAbilities", solvedG.Substring(0, Mathf.Clamp(solvedG.Length - 1, 0, solvedG.Length)));
+        ZPlayerPrefs.SetString("playerSolvedAbilities", solvedAbilities.Substring(0, Mathf.Clamp(solvedAbilities.Length - 1, 0, solvedAbilities.Length)));
 
-        string solvedG2 = string.Empty;
+        string solvedGifs = string.Empty;
 
         for (int i = 0; i < solvedGifsPuzzles.Count; i++)
         {
-            solvedG2 += solvedGifsPuzzles[i].ToString() + ",";
+            solvedGifs += solvedGifsPuzzles[i].ToString() + ",";
         }
 
-        ZPlayerPrefs.SetString("playerSolvedGifs", solvedG2.Substring(0, Mathf.Clamp(solvedG2.Length - 1, 0, solvedG2.Length)));
+        ZPlayerPrefs.SetString("playerSolvedGifs", solvedGifs.Substring(0, Mathf.Clamp(solvedGifs.Length - 1, 0, solvedGifs.Length)));
 
-        string solvedO = string.Empty;
+        string solvedOfficial = string.Empty;
 
         for (int i = 0; i < solvedofficialPuzzles.Count; i++)
         {
-            solvedO += solvedofficialPuzzles[i].ToString() + ",";
+            solvedOfficial += solvedofficialPuzzles[i].ToString() + ",";
         }
 
-        ZPlayerPrefs.SetString("playerSolvedofficial", solvedO.Substring(0, Mathf.Clamp(solvedO.Length - 1, 0, solvedO.Length)));
+        ZPlayerPrefs.SetString("playerSolvedofficial", solvedOfficial.Substring(0, Mathf.Clamp(solvedOfficial.Length - 1, 0, solvedOfficial.Length)));
 
         ZPlayerPrefs.SetString("playerGuid", GUID);
         ZPlayerPrefs.SetString("playerName", PlayerName);

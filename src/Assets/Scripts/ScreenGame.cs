@@ -776,14 +776,14 @@ public class ScreenGame : MonoBehaviour
 
         _referenceManager.SoundManager.PlaySound("Select");
 
-        int NumberOfPuzzlesToSkip = 2;
+        int KeysToSkip = 2;
         Player player = _referenceManager.Player;
 
         // if the user has enough keys to skip
-        if (player.Keys >= NumberOfPuzzlesToSkip)
+        if (player.Keys >= KeysToSkip)
         {
             // make the keys transaction
-            player.Keys -= NumberOfPuzzlesToSkip;
+            player.Keys -= KeysToSkip;
 
             // save the player data
             player.Save();

@@ -278,8 +278,8 @@ public class ScreenLobby : MonoBehaviour
         {
         Directory.CreateDirectory(Application.persistentDataPath + "/abilities");
         }
-        string curl = "https://puzzles.example/abilities/puzzle1.jpg";
-        WWW www = new WWW(curl);
+        string url = "https://puzzles.example/abilities/puzzle1.jpg";
+        WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
             File.WriteAllBytes(Application.persistentDataPath + "/abilities/puzzle1.jpg", www.bytes);
@@ -290,8 +290,8 @@ public class ScreenLobby : MonoBehaviour
         { 
         Directory.CreateDirectory(Application.persistentDataPath + "/gifs");
         }
-        string curl = "https://puzzles.example/gifs/puzzle1.gif";
-        WWW www = new WWW(curl);
+        string url = "https://puzzles.example/gifs/puzzle1.gif";
+        WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
             File.WriteAllBytes(Application.persistentDataPath + "/gifs/puzzle1.gif", www.bytes);
@@ -303,22 +303,22 @@ public class ScreenLobby : MonoBehaviour
         {
             Directory.CreateDirectory(Application.persistentDataPath + "/official");
         }
-        string burl = "https://puzzles.example/official/puzzle1.jpg";
-        WWW bww = new WWW(burl);
-        yield return bww;
-        if (bww.error == null)
-            File.WriteAllBytes(Application.persistentDataPath + "/official/puzzle1.jpg", bww.bytes);
+        string url = "https://puzzles.example/official/puzzle1.jpg";
+        WWW www = new WWW(url);
+        yield return www;
+        if (www.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/official/puzzle1.jpg", www.bytes);
     }
     IEnumerator DownloadFA()
     {
         if (!Directory.Exists(Application.persistentDataPath + "/fan")) {
             Directory.CreateDirectory(Application.persistentDataPath + "/fan");
         }
-        string aurl = "https://puzzles.example/fan/puzzle1.jpg";
-        WWW aww = new WWW(aurl);
-        yield return aww;
-        if (aww.error == null)
-            File.WriteAllBytes(Application.persistentDataPath + "/fan/puzzle1.jpg", aww.bytes);
+        string url = "https://puzzles.example/fan/puzzle1.jpg";
+        WWW www = new WWW(url);
+        yield return www;
+        if (www.error == null)
+            File.WriteAllBytes(Application.persistentDataPath + "/fan/puzzle1.jpg", www.bytes);
     }
 
     void Update()

@@ -51,13 +51,13 @@ public class ScreenManager : MonoBehaviour
 			_currentScreen = null;
 		}
 
-		RectTransform screenLobby =
+		RectTransform screenChooseName =
 			Instantiate(Resources.Load("Prefabs/ScreenChooseName") as GameObject).GetComponent<RectTransform>();
-		screenLobby.SetParent(GetComponent<RectTransform>().transform);
-		screenLobby.transform.localScale = Vector3.one;
-		screenLobby.transform.localPosition = Vector3.zero;
+		screenChooseName.SetParent(GetComponent<RectTransform>().transform);
+		screenChooseName.transform.localScale = Vector3.one;
+		screenChooseName.transform.localPosition = Vector3.zero;
 
-		_currentScreen = screenLobby;
+		_currentScreen = screenChooseName;
 
 		if (reloadMusic)
 			this.reloadMusic("Lobby");
@@ -71,13 +71,13 @@ public class ScreenManager : MonoBehaviour
             _currentScreen = null;
         }
 
-        RectTransform screenLobby =
+        RectTransform screenChooseAvatar =
             Instantiate(Resources.Load("Prefabs/ScreenChooseAvatar") as GameObject).GetComponent<RectTransform>();
-        screenLobby.SetParent(GetComponent<RectTransform>().transform);
-        screenLobby.transform.localScale = Vector3.one;
-        screenLobby.transform.localPosition = Vector3.zero;
+        screenChooseAvatar.SetParent(GetComponent<RectTransform>().transform);
+        screenChooseAvatar.transform.localScale = Vector3.one;
+        screenChooseAvatar.transform.localPosition = Vector3.zero;
 
-        _currentScreen = screenLobby;
+        _currentScreen = screenChooseAvatar;
 
         if (reloadMusic)
             this.reloadMusic("Lobby");
@@ -96,29 +96,29 @@ public class ScreenManager : MonoBehaviour
 
 	public void LoadRateUs()
 	{
-		RectTransform screenLobby =
+		RectTransform screenRateUs =
 			Instantiate(Resources.Load("Prefabs/ScreenRateUs") as GameObject).GetComponent<RectTransform>();
-		screenLobby.SetParent(GetComponent<RectTransform>().transform);
-		screenLobby.transform.localScale = Vector3.one;
-		screenLobby.transform.localPosition = Vector3.zero;
+		screenRateUs.SetParent(GetComponent<RectTransform>().transform);
+		screenRateUs.transform.localScale = Vector3.one;
+		screenRateUs.transform.localPosition = Vector3.zero;
 	}
 
 	public void LoadRankUp()
 	{
-		RectTransform screenLobby =
+		RectTransform screenRankUp =
 			Instantiate(Resources.Load("Prefabs/ScreenRankUp") as GameObject).GetComponent<RectTransform>();
-		screenLobby.SetParent(GetComponent<RectTransform>().transform);
-		screenLobby.transform.localScale = Vector3.one;
-		screenLobby.transform.localPosition = Vector3.zero;
+		screenRankUp.SetParent(GetComponent<RectTransform>().transform);
+		screenRankUp.transform.localScale = Vector3.one;
+		screenRankUp.transform.localPosition = Vector3.zero;
 	}
 
 	public void LoadReport()
 	{
-		RectTransform screenLobby =
+		RectTransform screenReport =
 			Instantiate(Resources.Load("Prefabs/ScreenReport") as GameObject).GetComponent<RectTransform>();
-		screenLobby.SetParent(GetComponent<RectTransform>().transform);
-		screenLobby.transform.localScale = Vector3.one;
-		screenLobby.transform.localPosition = Vector3.zero;
+		screenReport.SetParent(GetComponent<RectTransform>().transform);
+		screenReport.transform.localScale = Vector3.one;
+		screenReport.transform.localPosition = Vector3.zero;
 	}
 
 	public void LoadLobby(bool reloadMusic)

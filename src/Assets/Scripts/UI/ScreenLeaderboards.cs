@@ -63,7 +63,7 @@ public class ScreenLeaderboards : BaseScreenWithDim
 		byte[] rawData = form.data;
 
 		bool getTopUsersOK = false;
-		bool getRelattiveUsersOK = false;
+		bool getRelativeUsersOK = false;
 
 		string url = "http://cdn.quizgame.example//gettopusers.php";//Top Users
 		WWW www = new WWW (url, rawData, headers);
@@ -85,14 +85,14 @@ public class ScreenLeaderboards : BaseScreenWithDim
 
 		if (www.error == null) 
 		{
-			getRelattiveUsersOK = true;
+			getRelativeUsersOK = true;
 			processLeaderboards (www.text, RelativeContent);
 		} else 
 		{
 			Debug.Log ("ERROR: " + www.error);
 		}
 
-		if (getTopUsersOK && getRelattiveUsersOK) 
+		if (getTopUsersOK && getRelativeUsersOK) 
 		{
 			Loading.gameObject.SetActive (false);
 			ScreenContent.gameObject.SetActive (true);

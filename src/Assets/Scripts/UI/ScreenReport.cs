@@ -24,11 +24,11 @@ public class ScreenReport : BaseScreenWithDim
 		try
 		{
 			var guid = _referenceManager.Player.GUID;
-			var nbliptc = _referenceManager.ScreenGame.NumberOfBlocks;
+			var numberOfBlocks = _referenceManager.ScreenGame.NumberOfBlocks;
 			var gameMode = _referenceManager.ScreenManager.gameMode;
 
 			_referenceManager.AnalyticsManager.GoogleAnalytics.LogEvent("Analytics", "Event",
-				"Reported " + gameMode + " Puzzle Number " + nbliptc + " | App Ver: " + Application.version, 0);
+				"Reported " + gameMode + " Puzzle Number " + numberOfBlocks + " | App Ver: " + Application.version, 0);
 			OnQuit();
 		}
 		catch
